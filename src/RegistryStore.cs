@@ -51,13 +51,13 @@ namespace ImageFetch {
 
         /// <summary>
         /// CreateSubKey is used instead of OpenSubKey, so looking up an unknown name creates an
-        /// empty setting with that name.
+        /// empty setting with that name. The keys are left open: Mono's registry closes every open
+        /// key of the same name when one is closed, which would close the store's own keys.
         /// </summary>
         public static string GetConfigSource(string configName) {
-            using (RegistryKey rk = Registry.CurrentUser.CreateSubKey(@"Software\GarmeRel\ImageFetch"))
-            using (RegistryKey rc = rk.CreateSubKey(configName)) {
-                return rc?.GetValue("Sourcepath")?.ToString() ?? string.Empty;
-            }
+            RegistryKey rk = Registry.CurrentUser.CreateSubKey(@"Software\GarmeRel\ImageFetch");
+            RegistryKey rc = rk.CreateSubKey(configName);
+            return rc?.GetValue("Sourcepath")?.ToString() ?? string.Empty;
         }
 
         public string Extensions {
