@@ -41,8 +41,6 @@ namespace ImageFetch {
             }
         }
 
-        private System.Threading.CancellationToken _CancelToken;
-
         public MediaTreeTag(MediaDevice device) {
             isRoot = true;
             updatingTree = false;
@@ -222,15 +220,18 @@ namespace ImageFetch {
             if (!initialOpen) {
                 Device.Connect();
             }
-            foreach (MediaDirectoryInfo directoryInfo in DirectoryInfo.EnumerateDirectories()) {
-                MediaTreeTag child = new MediaTreeTag(this, directoryInfo);
-                Children.Add(child);
-                node?.Nodes.Add(child.toTreeNode());
+            try {
+                foreach (MediaDirectoryInfo directoryInfo in DirectoryInfo.EnumerateDirectories()) {
+                    MediaTreeTag child = new MediaTreeTag(this, directoryInfo);
+                    Children.Add(child);
+                    node?.Nodes.Add(child.toTreeNode());
+                }
+            } finally {
+                if (!initialOpen) {
+                    Device.Disconnect();
+                }
+                EndUpdate(node);
             }
-            if (!initialOpen) {
-                Device.Disconnect();
-            }
-            EndUpdate(node);
         }
 
         //
@@ -239,10 +240,6 @@ namespace ImageFetch {
 
         public Task TransferFiles(string Destinationpath, string ExtensionList, string DateFmt, string Undated,
                                   System.Threading.CancellationToken token, TransferMessageHandler messageHandler = null) {
-            // The token is kept in a field, so starting a second transfer on the same tag replaces
-            // the token the first transfer is checking.
-            _CancelToken = token;
-
             return Task.Run(() =>
             {
                 // The connect/disconnect pairing follows AddChildDirectories: disconnect only when
@@ -255,82 +252,86 @@ namespace ImageFetch {
 
                 if (string.IsNullOrEmpty(Destinationpath)) {
                     messageHandler?.Invoke("Error: destination is not specified");
+                } else if (!System.IO.Directory.Exists(Destinationpath)) {
+                    messageHandler?.Invoke($"Error: destination \"{Destinationpath}\" does not exist");
                 } else {
                     if (!initialOpen) {
                         Device.Connect();
                     }
 
-                    // With no extension list every file matches; entries like "*.JPG" or ".jpg"
-                    // become "jpg".
-                    string[] ExtList = new[] { "*" };
-                    DirectoryInfo destination = new DirectoryInfo(Destinationpath);
+                    try {
+                        // With no extension list every file matches; entries like "*.JPG" or ".jpg"
+                        // become "jpg".
+                        string[] ExtList = new[] { "*" };
+                        DirectoryInfo destination = new DirectoryInfo(Destinationpath);
 
-                    if (!string.IsNullOrEmpty(ExtensionList)) {
-                        ExtList = ExtensionList
-                            .Split(';')
-                            .Select(r => r.TrimStart('*', '.').ToLower())
-                            .ToArray();
-                    }
-
-                    foreach (string ext in ExtList) {
-                        if (_CancelToken.IsCancellationRequested) {
-                            break;
+                        if (!string.IsNullOrEmpty(ExtensionList)) {
+                            ExtList = ExtensionList
+                                .Split(';')
+                                .Select(r => r.TrimStart('*', '.').ToLower())
+                                .ToArray();
                         }
 
-                        messageHandler?.Invoke($"Looking for file type \"*.{ext}\"");
-
-                        // Count() enumerates the device once and the foreach enumerates it again,
-                        // so the total comes from one pass and the copying from another.
-                        var mediaFiles = DirectoryInfo.EnumerateFiles($"*.{ext}", SearchOption.TopDirectoryOnly);
-                        files += mediaFiles.Count();
-                        foreach (MediaFileInfo file in mediaFiles) {
-                            if (_CancelToken.IsCancellationRequested) {
+                        foreach (string ext in ExtList) {
+                            if (token.IsCancellationRequested) {
                                 break;
                             }
 
-                            // The whole file is buffered in memory because metadata parsing and
-                            // saving both read the same data from the start.
-                            using (Stream source = file.OpenRead()) {
-                                using (MemoryStream stream = new MemoryStream()) {
-                                    try {
-                                        source.CopyTo(stream);
-                                        // The stream must be rewound after CopyTo, otherwise the
-                                        // metadata reader would start at the end.
-                                        stream.Position = 0;
+                            messageHandler?.Invoke($"Looking for file type \"*.{ext}\"");
 
-                                        string folderName = GetExifTransferFolderName(file, stream, DateFmt, Undated, messageHandler);
-                                        if (SaveFile(destination, file, stream, folderName)) {
-                                            ++transferred;
-                                            messageHandler?.Invoke($"{getPercentage(files, transferred, skipped)} - Transferred {file.Name} to '{folderName}'.");
-                                        } else {
-                                            ++skipped;
-                                            messageHandler?.Invoke($"{getPercentage(files, transferred, skipped)} - Skipping, already transferred {file.Name}.");
+                            // Count() enumerates the device once and the foreach enumerates it again,
+                            // so the total comes from one pass and the copying from another.
+                            var mediaFiles = DirectoryInfo.EnumerateFiles($"*.{ext}", SearchOption.TopDirectoryOnly);
+                            files += mediaFiles.Count();
+                            foreach (MediaFileInfo file in mediaFiles) {
+                                if (token.IsCancellationRequested) {
+                                    break;
+                                }
+
+                                // The whole file is buffered in memory because metadata parsing and
+                                // saving both read the same data from the start.
+                                using (Stream source = file.OpenRead()) {
+                                    using (MemoryStream stream = new MemoryStream()) {
+                                        try {
+                                            source.CopyTo(stream);
+                                            // The stream must be rewound after CopyTo, otherwise the
+                                            // metadata reader would start at the end.
+                                            stream.Position = 0;
+
+                                            string folderName = GetExifTransferFolderName(file, stream, DateFmt, Undated, messageHandler);
+                                            if (SaveFile(destination, file, stream, folderName)) {
+                                                ++transferred;
+                                                messageHandler?.Invoke($"{getPercentage(files, transferred, skipped)} - Transferred {file.Name} to '{folderName}'.");
+                                            } else {
+                                                ++skipped;
+                                                messageHandler?.Invoke($"{getPercentage(files, transferred, skipped)} - Skipping, already transferred {file.Name}.");
+                                            }
+                                        } catch (Exception oops) {
+                                            messageHandler?.Invoke($"Error in {file.Name}: {oops.Message}");
                                         }
-                                    } catch (Exception oops) {
-                                        messageHandler?.Invoke($"Error in {file.Name}: {oops.Message}");
                                     }
                                 }
                             }
                         }
-                    }
 
-                    if (_CancelToken.IsCancellationRequested) {
-                        messageHandler?.Invoke("-- Transfer interrupted --");
-                    }
+                        if (token.IsCancellationRequested) {
+                            messageHandler?.Invoke("-- Transfer interrupted --");
+                        }
 
-                    messageHandler?.Invoke($"Of {files} files, {transferred} were transferred successfully, {skipped} were skipped.");
-
-                    // The device is disconnected before the throw below, so a cancelled run still
-                    // restores the connection state.
-                    if (!initialOpen) {
-                        Device.Disconnect();
+                        messageHandler?.Invoke($"Of {files} files, {transferred} were transferred successfully, {skipped} were skipped.");
+                    } finally {
+                        // The device is disconnected before the throw below, also when listing the
+                        // files fails, so every run restores the connection state.
+                        if (!initialOpen) {
+                            Device.Disconnect();
+                        }
                     }
 
                     // Throwing makes the returned Task end as Canceled instead of completing
                     // normally.
-                    _CancelToken.ThrowIfCancellationRequested();
+                    token.ThrowIfCancellationRequested();
                 }
-            }, _CancelToken);
+            }, token);
         }
 
         /// <summary>
@@ -364,7 +365,9 @@ namespace ImageFetch {
                     /// ExifSubIfd / DateTimeDigitized ~ 36868 - 0x9004
                     /// ExifIfd0 / DateTime ~ 306 - 0x0132
                     /// 
-                    foreach (var directory in directories.OfType<ExifDirectoryBase>()) {
+                    // The sub-IFD, which holds the capture dates, goes before IFD0, whose DateTime is
+                    // the modify date.
+                    foreach (var directory in directories.OfType<ExifDirectoryBase>().OrderBy(d => !(d is ExifSubIfdDirectory))) {
                         DateTime? taken = GetDateTime(directory, ExifDirectoryBase.TagDateTimeOriginal, messageHandler);
                         if (taken.HasValue) {
                             DateTaken = taken.Value;

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Microsoft.Win32;
 
 namespace ImageFetch {
@@ -35,7 +34,7 @@ namespace ImageFetch {
         /// </summary>
         public void DeleteCurConfig() {
             if (rkConfig != null) {
-                string config = Path.GetFileName(rkConfig.Name);
+                string config = rkConfig.Name.Substring(rkUser.Name.Length + 1);
                 rkConfig.DeleteValue("Extensions", false);
                 rkConfig.DeleteValue("Sourcepath", false);
                 rkConfig.DeleteValue("Destination", false);

@@ -47,10 +47,13 @@ namespace ImageFetch.Tests {
         }
 
         [Fact]
-        public async Task TransferFiles_WithoutDestination_ReportsItAndCopiesNothing() {
+        public async Task TransferFiles_WithoutDestinationOrToAMissingOne_ReportsItAndCopiesNothing() {
+            string missing = Path.Combine(destination, "missing");
             await Folder100Canon().TransferFiles(string.Empty, "*.jpg", "yyyy-MM-dd", "Undated", CancellationToken.None, log.Add);
+            await Folder100Canon().TransferFiles(missing, "*.jpg", "yyyy-MM-dd", "Undated", CancellationToken.None, log.Add);
 
-            Assert.Equal(new[] { "Error: destination is not specified" }, log);
+            Assert.Equal(new[] { "Error: destination is not specified", $"Error: destination \"{missing}\" does not exist" }, log);
+            Assert.False(Directory.Exists(missing));
         }
 
         [Fact]
