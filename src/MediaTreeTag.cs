@@ -389,7 +389,7 @@ namespace ImageFetch {
                     /// QuickTimeMovieHeader / ~ 3 - 0x0003 Datetime
                     /// 
                     foreach (var directory in directories.OfType<QuickTimeMovieHeaderDirectory>()) {
-                        DateTime? taken = GetDateTime(directory, 3, messageHandler); // 0x0003 Datetime
+                        DateTime? taken = GetDateTime(directory, QuickTimeMovieHeaderDirectory.TagCreated, messageHandler);
                         if (taken.HasValue) {
                             DateTaken = taken.Value;
                             return DateTaken.ToString(datefmt);
@@ -399,7 +399,7 @@ namespace ImageFetch {
                     /// KodakMakerNote / ~ 100 - 0x0064 Datetime
                     /// 
                     foreach (var directory in directories.OfType<KodakMakernoteDirectory>()) {
-                        DateTime? taken = GetDateTime(directory, 100, messageHandler); // 0x0064 Datetime
+                        DateTime? taken = GetDateTime(directory, KodakMakernoteDirectory.TagDateTimeStamp, messageHandler);
                         if (taken.HasValue) {
                             DateTaken = taken.Value;
                             return DateTaken.ToString(datefmt);
@@ -410,13 +410,13 @@ namespace ImageFetch {
                     /// Iptc / ~ 574 - 0x23E
                     /// 
                     foreach (var directory in directories.OfType<IptcDirectory>()) {
-                        DateTime? taken = GetDateTime(directory, 567, messageHandler); // 0x237
+                        DateTime? taken = GetDateTime(directory, IptcDirectory.TagDateCreated, messageHandler);
                         if (taken.HasValue) {
                             DateTaken = taken.Value;
                             return DateTaken.ToString(datefmt);
                         }
 
-                        taken = GetDateTime(directory, 574, messageHandler);    // 0x23E
+                        taken = GetDateTime(directory, IptcDirectory.TagDigitalDateCreated, messageHandler);
                         if (taken.HasValue) {
                             DateTaken = taken.Value;
                             return DateTaken.ToString(datefmt);
@@ -426,7 +426,7 @@ namespace ImageFetch {
                     /// CanonMakerNote / ~ 28 - 0x001C
                     /// 
                     foreach (var directory in directories.OfType<CanonMakernoteDirectory>()) {
-                        DateTime? taken = GetDateTime(directory, 28, messageHandler); // 0x001C
+                        DateTime? taken = GetDateTime(directory, CanonMakernoteDirectory.TagDateStampMode, messageHandler);
                         if (taken.HasValue) {
                             DateTaken = taken.Value;
                             return DateTaken.ToString(datefmt);
@@ -436,7 +436,7 @@ namespace ImageFetch {
                     /// OlympusMakernote / ~ 61462 - 0xF016
                     /// 
                     foreach (var directory in directories.OfType<OlympusMakernoteDirectory>()) {
-                        DateTime? taken = GetDateTime(directory, 61462, messageHandler); // 0xF016
+                        DateTime? taken = GetDateTime(directory, OlympusMakernoteDirectory.CameraSettings.TagDate, messageHandler);
                         if (taken.HasValue) {
                             DateTaken = taken.Value;
                             return DateTaken.ToString(datefmt);
@@ -446,7 +446,7 @@ namespace ImageFetch {
                     /// Olympus Camera Settings Makernote / DateTime1 ~ 2312 - 0x0908
                     /// 
                     foreach (var directory in directories.OfType<OlympusCameraSettingsMakernoteDirectory>()) {
-                        DateTime? taken = GetDateTime(directory, 2312, messageHandler);
+                        DateTime? taken = GetDateTime(directory, OlympusCameraSettingsMakernoteDirectory.TagDateTimeUtc, messageHandler);
                         if (taken.HasValue) {
                             DateTaken = taken.Value;
                             return DateTaken.ToString(datefmt);
@@ -456,7 +456,7 @@ namespace ImageFetch {
                     /// ReconyxHyperFire / DateTimeOriginal ~ 22 - 0x16 ASCII = 2009-02-18 18:29:20 
                     /// 
                     foreach (var directory in directories.OfType<ReconyxHyperFireMakernoteDirectory>()) {
-                        DateTime? taken = GetDateTime(directory, 22, messageHandler);
+                        DateTime? taken = GetDateTime(directory, ReconyxHyperFireMakernoteDirectory.TagDateTimeOriginal, messageHandler);
                         if (taken.HasValue) {
                             DateTaken = taken.Value;
                             return DateTaken.ToString(datefmt);
@@ -466,7 +466,7 @@ namespace ImageFetch {
                     /// ReconyxUltraFire / DateTimeOriginal ~ 59 - 0x3b ASCII = 2009-02-18 18:29:20 
                     /// 
                     foreach (var directory in directories.OfType<ReconyxUltraFireMakernoteDirectory>()) {
-                        DateTime? taken = GetDateTime(directory, 59, messageHandler);
+                        DateTime? taken = GetDateTime(directory, ReconyxUltraFireMakernoteDirectory.TagDateTimeOriginal, messageHandler);
                         if (taken.HasValue) {
                             DateTaken = taken.Value;
                             return DateTaken.ToString(datefmt);
