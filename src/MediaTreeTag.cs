@@ -340,7 +340,7 @@ namespace ImageFetch {
         /// </summary>
         private string getPercentage(int total, int transferred, int skipped) {
             float t = Math.Max(total, 1);
-            float f = ((float)(transferred + skipped) / t) * 100.0f;
+            float f = ((transferred + skipped) / t) * 100.0f;
             return $"{f.ToString("N2")}%";
         }
 
@@ -350,8 +350,6 @@ namespace ImageFetch {
         /// value found wins.
         /// </summary>
         private string GetExifTransferFolderName(MediaFileInfo file, Stream stream, string datefmt, string Undated, TransferMessageHandler messageHandler) {
-            DateTime DateTaken;
-
             try {
                 // DateTime.MinValue is treated as "no date" and falls through to the metadata.
                 if (file.CreationTime.HasValue && file.CreationTime.Value > DateTime.MinValue) {
@@ -370,19 +368,16 @@ namespace ImageFetch {
                     foreach (var directory in directories.OfType<ExifDirectoryBase>().OrderBy(d => !(d is ExifSubIfdDirectory))) {
                         DateTime? taken = GetDateTime(directory, ExifDirectoryBase.TagDateTimeOriginal, messageHandler);
                         if (taken.HasValue) {
-                            DateTaken = taken.Value;
-                            return DateTaken.ToString(datefmt);
+                            return taken.Value.ToString(datefmt);
                         }
 
                         taken = GetDateTime(directory, ExifDirectoryBase.TagDateTimeDigitized, messageHandler);
                         if (taken.HasValue) {
-                            DateTaken = taken.Value;
-                            return DateTaken.ToString(datefmt);
+                            return taken.Value.ToString(datefmt);
                         }
                         taken = GetDateTime(directory, ExifDirectoryBase.TagDateTime, messageHandler);
                         if (taken.HasValue) {
-                            DateTaken = taken.Value;
-                            return DateTaken.ToString(datefmt);
+                            return taken.Value.ToString(datefmt);
                         }
                     }
 
@@ -391,8 +386,7 @@ namespace ImageFetch {
                     foreach (var directory in directories.OfType<QuickTimeMovieHeaderDirectory>()) {
                         DateTime? taken = GetDateTime(directory, QuickTimeMovieHeaderDirectory.TagCreated, messageHandler);
                         if (taken.HasValue) {
-                            DateTaken = taken.Value;
-                            return DateTaken.ToString(datefmt);
+                            return taken.Value.ToString(datefmt);
                         }
                     }
 
@@ -401,8 +395,7 @@ namespace ImageFetch {
                     foreach (var directory in directories.OfType<KodakMakernoteDirectory>()) {
                         DateTime? taken = GetDateTime(directory, KodakMakernoteDirectory.TagDateTimeStamp, messageHandler);
                         if (taken.HasValue) {
-                            DateTaken = taken.Value;
-                            return DateTaken.ToString(datefmt);
+                            return taken.Value.ToString(datefmt);
                         }
                     }
 
@@ -412,14 +405,12 @@ namespace ImageFetch {
                     foreach (var directory in directories.OfType<IptcDirectory>()) {
                         DateTime? taken = GetDateTime(directory, IptcDirectory.TagDateCreated, messageHandler);
                         if (taken.HasValue) {
-                            DateTaken = taken.Value;
-                            return DateTaken.ToString(datefmt);
+                            return taken.Value.ToString(datefmt);
                         }
 
                         taken = GetDateTime(directory, IptcDirectory.TagDigitalDateCreated, messageHandler);
                         if (taken.HasValue) {
-                            DateTaken = taken.Value;
-                            return DateTaken.ToString(datefmt);
+                            return taken.Value.ToString(datefmt);
                         }
                     }
 
@@ -428,8 +419,7 @@ namespace ImageFetch {
                     foreach (var directory in directories.OfType<CanonMakernoteDirectory>()) {
                         DateTime? taken = GetDateTime(directory, CanonMakernoteDirectory.TagDateStampMode, messageHandler);
                         if (taken.HasValue) {
-                            DateTaken = taken.Value;
-                            return DateTaken.ToString(datefmt);
+                            return taken.Value.ToString(datefmt);
                         }
                     }
 
@@ -438,8 +428,7 @@ namespace ImageFetch {
                     foreach (var directory in directories.OfType<OlympusMakernoteDirectory>()) {
                         DateTime? taken = GetDateTime(directory, OlympusMakernoteDirectory.CameraSettings.TagDate, messageHandler);
                         if (taken.HasValue) {
-                            DateTaken = taken.Value;
-                            return DateTaken.ToString(datefmt);
+                            return taken.Value.ToString(datefmt);
                         }
                     }
 
@@ -448,8 +437,7 @@ namespace ImageFetch {
                     foreach (var directory in directories.OfType<OlympusCameraSettingsMakernoteDirectory>()) {
                         DateTime? taken = GetDateTime(directory, OlympusCameraSettingsMakernoteDirectory.TagDateTimeUtc, messageHandler);
                         if (taken.HasValue) {
-                            DateTaken = taken.Value;
-                            return DateTaken.ToString(datefmt);
+                            return taken.Value.ToString(datefmt);
                         }
                     }
 
@@ -458,8 +446,7 @@ namespace ImageFetch {
                     foreach (var directory in directories.OfType<ReconyxHyperFireMakernoteDirectory>()) {
                         DateTime? taken = GetDateTime(directory, ReconyxHyperFireMakernoteDirectory.TagDateTimeOriginal, messageHandler);
                         if (taken.HasValue) {
-                            DateTaken = taken.Value;
-                            return DateTaken.ToString(datefmt);
+                            return taken.Value.ToString(datefmt);
                         }
                     }
 
@@ -468,8 +455,7 @@ namespace ImageFetch {
                     foreach (var directory in directories.OfType<ReconyxUltraFireMakernoteDirectory>()) {
                         DateTime? taken = GetDateTime(directory, ReconyxUltraFireMakernoteDirectory.TagDateTimeOriginal, messageHandler);
                         if (taken.HasValue) {
-                            DateTaken = taken.Value;
-                            return DateTaken.ToString(datefmt);
+                            return taken.Value.ToString(datefmt);
                         }
                     }
 
@@ -479,8 +465,7 @@ namespace ImageFetch {
                     // name.
                     if (string.IsNullOrEmpty(Undated)) {
                         messageHandler?.Invoke("Error getting the file date, using the current date.");
-                        DateTaken = DateTime.Now;
-                        return DateTaken.ToString(datefmt);
+                        return DateTime.Now.ToString(datefmt);
                     } else {
                         messageHandler?.Invoke($"Error getting the file date, using \"{Undated}\".");
                         return Undated;
@@ -488,8 +473,7 @@ namespace ImageFetch {
                 }
             } catch (Exception oops) {
                 messageHandler?.Invoke($"Error getting the file date: {oops.Message}");
-                DateTaken = DateTime.Now;
-                return DateTaken.ToString(datefmt);
+                return DateTime.Now.ToString(datefmt);
             }
         }
 
